@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
@@ -23,9 +22,9 @@ public class StatusEffectsManager : MonoBehaviour
 	private bool @lock;
 	
 	private int instanceID;
-	private Boo.Lang.ICallable onListAdd;
-	private Boo.Lang.ICallable onListRemove;
-	private Boo.Lang.ICallable onSEStack;
+	private Action<StatusEffect> onListAdd;
+	private Action<StatusEffect> onListRemove;
+	private Action<StatusEffect> onSEStack;
 	public List<EffectNumber> allEN;
 	
 	public StatusEffectsManager() {}
@@ -60,7 +59,7 @@ public class StatusEffectsManager : MonoBehaviour
 			ReapplyTemporaryEffects();
 		}
 	}
-	public virtual void RegisterListOperationsCallbacks(Boo.Lang.ICallable onListAdd, Boo.Lang.ICallable onListRemove, Boo.Lang.ICallable onSEStack)
+	public virtual void RegisterListOperationsCallbacks(Action<StatusEffect> onListAdd, Action<StatusEffect> onListRemove, Action<StatusEffect> onSEStack)
 	{
 		this.onListAdd = onListAdd;
 		this.onListRemove = onListRemove;
@@ -83,7 +82,7 @@ public class StatusEffectsManager : MonoBehaviour
 			if (existing.stackable)
 			{
 				existing.Stack();
-				onSEStack.Call(new object[]{newSE});
+				onSEStack(newSE);
 			}
 			
 			if (existing.refreshable)
@@ -112,7 +111,7 @@ public class StatusEffectsManager : MonoBehaviour
 				if (statusEffects[i].GetID() == deadSE.GetID())
 				{
 					Debugger.instance.Log(((Component)(this)).gameObject, "Removed " + deadSE);
-					onListRemove.Call(new object[]{deadSE});
+					onListRemove(deadSE);
 					statusEffects[i].OnRemoveFromManager();
 					statusEffects.RemoveAt(i);
 					break;
@@ -143,7 +142,7 @@ public class StatusEffectsManager : MonoBehaviour
 			@lock = true;
 			Debugger.instance.Log(((Component)(this)).gameObject, "Added " + newSE);
 			statusEffects.Add(newSE);	
-			onListAdd.Call(new object[]{newSE});
+			onListAdd(newSE);
 			@lock = false;
 			newSE.SetManager(this);
 			newSE.OnEntry();
