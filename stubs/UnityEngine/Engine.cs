@@ -48,7 +48,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, A, D, P, R, T, Y, RightArrow, LeftArrow
+		A, D, P, R, T, Y, RightArrow, LeftArrow
 	}
 
 	public static class Time
