@@ -131,7 +131,7 @@ namespace UnityEngine
 
 		public void StartCoroutine_Auto(IEnumerator routine)
 		{
-			Host.Run(this, routine);
+			StartCoroutine(routine);
 		}
 	}
 }
