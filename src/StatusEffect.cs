@@ -157,24 +157,28 @@ public class StatusEffect : Effect
 		currentStacks += stackIncrease;
 		if (currentStacks > maxStacks)
 			currentStacks = maxStacks;
-		// Only a real gain in stacks applies anything, so a stack at maxStacks is a no-op. A stack
-		// also re-applies the permanent entry effects.
+		// Only a real gain in stacks applies anything, so a stack at maxStacks is a no-op. Each stack
+		// gained also re-applies the permanent entry effects.
 		if (currentStacks - num > 0)
 		{
-			StackEffectsNumber();
-			if (hasPermanentENs)
-				ApplyPermanentEffectsNumber(ApplyMode.ENTRY);
+			for (int j = num; j < currentStacks; j++)
+			{
+				StackEffectsNumber();
+				if (hasPermanentENs)
+					ApplyPermanentEffectsNumber(ApplyMode.ENTRY);
+			}
 			manager.ReapplyTemporaryEffects();
 		}
 	}
 
 	public virtual void Refresh()
 	{
-		// Restarts duration and tick counts and runs the whole entry again, including its
-		// permanent and child effects.
+		// Restarts duration, tick counts and temporary tick values and runs the whole entry again,
+		// including its permanent and child effects.
 		timerDuration = 0;
 		ticksDone = 0;
 		timerTick = 0;
+		ResetTemporaryTickEffectsNumber();
 		OnEntry();
 	}
 
@@ -242,7 +246,7 @@ public class StatusEffect : Effect
 	}
 
 	/// <summary>
-	/// Never called within the shown code.
+	/// Called on refresh, so the restarted ticks grow from the base value again.
 	/// </summary>
 	private void ResetTemporaryTickEffectsNumber()
 	{

@@ -76,6 +76,17 @@ public class JobTests
 		Assert.Equal(70, scene.attributes.health);
 		Assert.Equal(70, scene.attributes.numbers[0].baseValue);
 		Assert.Empty(scene.manager.statusEffects);
+		// A refresh restarts a temporary tick effect from its base value.
+		scene = Build("Poison", "Stun");
+		StatusEffect template = StatusEffectDatabase.instance.SEs[0];
+		template.stackable = false;
+		template.refreshable = true;
+		((EffectNumber)template.myEffects[0]).permanent = false;
+		Press(scene, KeyCode.T);
+		scene.Run(20);
+		Assert.Equal(85, scene.attributes.health);
+		Press(scene, KeyCode.T);
+		Assert.Equal(95, scene.attributes.health);
 	}
 
 	[Fact]
@@ -96,6 +107,19 @@ public class JobTests
 		Assert.Equal(0.625, scene.attributes.moveSpeed);
 		Assert.Single(scene.manager.statusEffects);
 		Assert.Contains("Double SE", scene.debugger.logs);
+		// A stack increase of 2 counts twice in temporary and permanent entry effects.
+		scene = Build("Slow", "Poison");
+		StatusEffectDatabase.instance.SEs[1].stackIncrease = 2;
+		StatusEffect poison = StatusEffectDatabase.instance.SEs[0];
+		poison.stackIncrease = 2;
+		poison.useTicks = false;
+		poison.myEffects[0].mode = ApplyMode.ENTRY;
+		Press(scene, KeyCode.T);
+		Press(scene, KeyCode.T);
+		Assert.Equal(0.625, scene.attributes.moveSpeed);
+		Press(scene, KeyCode.Y);
+		Press(scene, KeyCode.Y);
+		Assert.Equal(85, scene.attributes.health);
 	}
 
 	[Fact]
