@@ -259,9 +259,8 @@ public class StatusEffect : Effect
 		}
 	}
 
-	private bool StackEffectsNumber()
+	private void StackEffectsNumber()
 	{
-		bool result = false;
 		List<EffectNumber> effectsNumber = GetEffectsNumber();
 		for (int j = 0; j < effectsNumber.Count; j++)
 		{
@@ -281,7 +280,6 @@ public class StatusEffect : Effect
 				effectNumber.StackForTemporary();
 			}
 		}
-		return false;
 	}
 
 	private void RemoveFromManager()
@@ -322,10 +320,7 @@ public class StatusEffect : Effect
 
 	public virtual bool IsEqual(StatusEffect otherSE)
 	{
-		bool result = GetID() == otherSE.GetID();
-		if (result == true)
-			result = GetInstanceID() == otherSE.GetInstanceID();
-		return result;
+		return GetID() == otherSE.GetID() && GetInstanceID() == otherSE.GetInstanceID();
 	}
 
 	public virtual void OnRemoveFromManager()
@@ -341,7 +336,7 @@ public class StatusEffect : Effect
 		{
 			EffectNumber effectNumber = effect as EffectNumber;
 			if (effectNumber)
-				list.Add(effect as EffectNumber);
+				list.Add(effectNumber);
 		}
 		return list;
 	}
@@ -353,7 +348,7 @@ public class StatusEffect : Effect
 		{
 			EffectBoolean effectBoolean = effect as EffectBoolean;
 			if (effectBoolean)
-				list.Add(effect as EffectBoolean);
+				list.Add(effectBoolean);
 		}
 		return list;
 	}
@@ -365,7 +360,7 @@ public class StatusEffect : Effect
 		{
 			StatusEffect statusEffect = effect as StatusEffect;
 			if (statusEffect)
-				list.Add(effect as StatusEffect);
+				list.Add(statusEffect);
 		}
 		return list;
 	}

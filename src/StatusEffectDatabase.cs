@@ -29,16 +29,12 @@ public class StatusEffectDatabase : MonoBehaviour
 
 	public virtual StatusEffect GetSE(string targetName)
 	{
-		StatusEffect result = null;
 		for (int index = 0; index < SEs.Count; index++)
 		{
 			if (SEs[index].gameObject.name == targetName)
-			{
-				result = InstantiateSE(index);
-				break;
-			}
+				return InstantiateSE(index);
 		}
-		return result;
+		return null;
 	}
 
 	private StatusEffect InstantiateSE(int index)
@@ -46,7 +42,7 @@ public class StatusEffectDatabase : MonoBehaviour
 		// Each lookup yields a fresh copy. The id is copied over because the copy's Awake does not
 		// run SendIDToChildrenEffects on the template's id.
 		StatusEffect statusEffect = Object.Instantiate(SEs[index]);
-		statusEffect.GetComponent<StatusEffect>().SetID(SEs[index].GetID());
+		statusEffect.SetID(SEs[index].GetID());
 		return statusEffect;
 	}
 }

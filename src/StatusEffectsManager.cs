@@ -32,7 +32,7 @@ public class StatusEffectsManager : MonoBehaviour
 	public virtual void Awake()
 	{
 		statusEffects = new List<StatusEffect>();
-		unitAttr = (UnitAttributes)GetComponent(typeof(UnitAttributes));
+		unitAttr = GetComponent<UnitAttributes>();
 	}
 	/// <summary>
 	/// Ticks every effect once per frame, but skips the whole tick when the list is held by an add
@@ -72,12 +72,11 @@ public class StatusEffectsManager : MonoBehaviour
 	/// </summary>
 	public virtual void OnStatusEffectReceive(StatusEffect newSE)
 	{
-		StatusEffectsManager self = this;
-		StatusEffect existing = self.HasStatusEffectByID(newSE.GetID());
+		StatusEffect existing = HasStatusEffectByID(newSE.GetID());
 		
 		if (existing != null)
 		{			
-			Debugger.instance.Log(((Component)(this)).gameObject, "Double SE");
+			Debugger.instance.Log(gameObject, "Double SE");
 				
 			if (existing.stackable)
 			{
@@ -88,10 +87,10 @@ public class StatusEffectsManager : MonoBehaviour
 			if (existing.refreshable)
 				existing.Refresh();
 			
-			Destroy(((Component)(newSE)).gameObject);
+			Destroy(newSE.gameObject);
 		}
 		else
-			StartCoroutine_Auto(self.AddStatusEffect(newSE));
+			StartCoroutine_Auto(AddStatusEffect(newSE));
 	}
 	/// <summary>
 	/// While locked this retries on the next frame as a new coroutine, repeating until the lock is
@@ -110,7 +109,7 @@ public class StatusEffectsManager : MonoBehaviour
 			for (int i=0; i<statusEffects.Count; i++)
 				if (statusEffects[i].GetID() == deadSE.GetID())
 				{
-					Debugger.instance.Log(((Component)(this)).gameObject, "Removed " + deadSE);
+					Debugger.instance.Log(gameObject, "Removed " + deadSE);
 					onListRemove(deadSE);
 					statusEffects[i].OnRemoveFromManager();
 					statusEffects.RemoveAt(i);
@@ -140,7 +139,7 @@ public class StatusEffectsManager : MonoBehaviour
 		else
 		{
 			@lock = true;
-			Debugger.instance.Log(((Component)(this)).gameObject, "Added " + newSE);
+			Debugger.instance.Log(gameObject, "Added " + newSE);
 			statusEffects.Add(newSE);	
 			onListAdd(newSE);
 			@lock = false;
@@ -150,9 +149,8 @@ public class StatusEffectsManager : MonoBehaviour
 	}
 	public virtual void ReapplyTemporaryEffects()
 	{
-		StatusEffectsManager self = this;
-		self.ReapplyTemporaryEffectsNumber();
-		self.ReapplyTemporaryEffectsBoolean();
+		ReapplyTemporaryEffectsNumber();
+		ReapplyTemporaryEffectsBoolean();
 	}
 	/// <summary>
 	/// Groups effect numbers by attribute index, so AttrNumberType values must stay contiguous from

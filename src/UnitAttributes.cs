@@ -57,19 +57,18 @@ public class UnitAttributes : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		UnitAttributes self = this;
-		self.unit = (Unit)GetComponent(typeof(Unit));
+		unit = GetComponent<Unit>();
 		
 		foreach (AttrNumber attrNumber in numbers)
 		{
 			attrNumber.Reset();
-			self.UpdatePrimitiveNumber(attrNumber);
+			UpdatePrimitiveNumber(attrNumber);
 		}
 		
 		foreach (AttrBoolean attrBoolean in booleans)
 		{
 			attrBoolean.Reset();
-			self.UpdatePrimitiveBoolean(attrBoolean);
+			UpdatePrimitiveBoolean(attrBoolean);
 		}
 	}
 	private AttrNumber GetAttrNumber(AttrNumberType targetType)
@@ -88,11 +87,10 @@ public class UnitAttributes : MonoBehaviour
 	}
 	public virtual void RecalculateAttrNumber(AttrNumberType type, List<EffectNumber> effectsNumber)
 	{
-		UnitAttributes self = this;
-		AttrNumber attr = self.GetAttrNumber(type);
+		AttrNumber attr = GetAttrNumber(type);
 		
 		// Attributes not configured in the lists are ignored.
-		if (attr as object == null)
+		if (attr == null)
 			return;
 		
 		// Nothing to undo when no effects apply and the value is already at base.
@@ -104,14 +102,13 @@ public class UnitAttributes : MonoBehaviour
 		else
 			attr.Reset();
 		
-		self.UpdatePrimitiveNumber(attr);
+		UpdatePrimitiveNumber(attr);
 	}
 	public virtual void RecalculateAttrBoolean(AttrBooleanType type, List<EffectBoolean> effectsBoolean)
 	{
-		UnitAttributes self = this;
-		AttrBoolean attr = self.GetAttrBoolean(type);
+		AttrBoolean attr = GetAttrBoolean(type);
 		
-		if (attr as object == null)
+		if (attr == null)
 			return;
 		
 		if (attr.IsBaseValue() && effectsBoolean.Count == 0)
@@ -122,7 +119,7 @@ public class UnitAttributes : MonoBehaviour
 		else
 			attr.Reset();
 		
-		self.UpdatePrimitiveBoolean(attr);
+		UpdatePrimitiveBoolean(attr);
 	}
 	/// <summary>
 	/// Changes the attribute's stored value itself rather than its temporary recalculation; the
@@ -130,9 +127,8 @@ public class UnitAttributes : MonoBehaviour
 	/// </summary>
 	public virtual void ModifyNumberPermanently(EffectNumber effect)
 	{
-		UnitAttributes self = this;
-		AttrNumber attr = self.GetAttrNumber(effect.targetAttr);
-		if (attr as object == null)
+		AttrNumber attr = GetAttrNumber(effect.targetAttr);
+		if (attr == null)
 			return;
 		attr.ModifyPermanently(effect);
 	}

@@ -1,6 +1,5 @@
 // A plain stand-in of the engine's GameObject, Component, Transform and MonoBehaviour, written from the
 // scripts' calls; not the engine's code.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,11 +45,6 @@ namespace UnityEngine
 		{
 			return components.OfType<T>().FirstOrDefault();
 		}
-
-		public Component GetComponent(Type type)
-		{
-			return components.FirstOrDefault(type.IsInstanceOfType);
-		}
 	}
 
 	public class Component : Object
@@ -75,11 +69,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
 		}
 
 		/// <summary>
