@@ -90,7 +90,7 @@ public class StatusEffectsManager : MonoBehaviour
 			Destroy(newSE.gameObject);
 		}
 		else
-			StartCoroutine_Auto(AddStatusEffect(newSE));
+			StartCoroutine(AddStatusEffect(newSE));
 	}
 	/// <summary>
 	/// While locked this retries on the next frame as a new coroutine, repeating until the lock is
@@ -101,7 +101,7 @@ public class StatusEffectsManager : MonoBehaviour
 		if (@lock)
 		{
 			yield return null;
-			StartCoroutine_Auto(RemoveStatusEffect(deadSE));
+			StartCoroutine(RemoveStatusEffect(deadSE));
 		}
 		else
 		{
@@ -134,7 +134,7 @@ public class StatusEffectsManager : MonoBehaviour
 		if (@lock)
 		{
 			yield return null;
-			StartCoroutine_Auto(AddStatusEffect(newSE));
+			StartCoroutine(AddStatusEffect(newSE));
 		}
 		else
 		{

@@ -117,10 +117,5 @@ namespace UnityEngine
 		{
 			Host.Run(this, routine);
 		}
-
-		public void StartCoroutine_Auto(IEnumerator routine)
-		{
-			StartCoroutine(routine);
-		}
 	}
 }
