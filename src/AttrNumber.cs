@@ -70,13 +70,13 @@ public class AttrNumber
 		currentValue = baseValue;
 		foreach (EffectNumber multiplyEffect in multiply)
 		{
-			double num = multiplyEffect.value;
+			double factor = multiplyEffect.value;
 			// Stacks compound the multiplier: value 1.5 with 3 stacks multiplies by 3.375.
 			for (int j = 1; j < multiplyEffect.stacks; j++)
-				num *= multiplyEffect.value;
-			currentValue *= num;
+				factor *= multiplyEffect.value;
+			currentValue *= factor;
 			if (multiplyEffect.permanent)
-				baseValue *= num;
+				baseValue *= factor;
 		}
 		foreach (EffectNumber sumEffect in sum)
 		{

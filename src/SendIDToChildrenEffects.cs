@@ -6,11 +6,11 @@ public class SendIDToChildrenEffects : MonoBehaviour
 	public void Awake()
 	{
 		// Numbering starts at 1 and follows hierarchy order, so reordering children changes ids.
-		int num = 1;
+		int id = 1;
 		foreach (Effect effect in GetComponentsInChildren<Effect>())
 		{
-			effect.SetID(num);
-			++num;
+			effect.SetID(id);
+			++id;
 		}
 	}
 }

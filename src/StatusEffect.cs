@@ -153,15 +153,15 @@ public class StatusEffect : Effect
 
 	public virtual void Stack()
 	{
-		int num = currentStacks;
+		int previousStacks = currentStacks;
 		currentStacks += stackIncrease;
 		if (currentStacks > maxStacks)
 			currentStacks = maxStacks;
 		// Only a real gain in stacks applies anything, so a stack at maxStacks is a no-op. Each stack
 		// gained also re-applies the permanent entry effects.
-		if (currentStacks - num > 0)
+		if (currentStacks - previousStacks > 0)
 		{
-			for (int j = num; j < currentStacks; j++)
+			for (int j = previousStacks; j < currentStacks; j++)
 			{
 				StackEffectsNumber();
 				if (hasPermanentENs)

@@ -19,7 +19,7 @@ public class StatusEffectsManager : MonoBehaviour
 	/// True while statusEffects is being iterated or changed; add and remove wait a frame instead
 	/// of touching the list while it is held.
 	/// </summary>
-	private bool @lock;
+	private bool locked;
 	
 	private int instanceID;
 	private Action<StatusEffect> onListAdd;
@@ -40,14 +40,14 @@ public class StatusEffectsManager : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		if (!@lock)
+		if (!locked)
 		{
-			@lock = true;
+			locked = true;
 			foreach (StatusEffect effect in statusEffects)
 			{
 				effect.OnFrame();
 			}
-			@lock = false;
+			locked = false;
 		}
 		if (Input.GetKeyDown(KeyCode.P) && statusEffects.Count > 0)
 		{
@@ -98,14 +98,14 @@ public class StatusEffectsManager : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator RemoveStatusEffect(StatusEffect deadSE)
 	{
-		if (@lock)
+		if (locked)
 		{
 			yield return null;
 			StartCoroutine(RemoveStatusEffect(deadSE));
 		}
 		else
 		{
-			@lock = true;
+			locked = true;
 			for (int i=0; i<statusEffects.Count; i++)
 				if (statusEffects[i].GetID() == deadSE.GetID())
 				{
@@ -115,7 +115,7 @@ public class StatusEffectsManager : MonoBehaviour
 					statusEffects.RemoveAt(i);
 					break;
 				}
-			@lock = false;
+			locked = false;
 			// Runs after the lock is released so attributes drop the removed effect's
 			// contributions.
 			ReapplyTemporaryEffects();
@@ -131,18 +131,18 @@ public class StatusEffectsManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator AddStatusEffect(StatusEffect newSE)
 	{
-		if (@lock)
+		if (locked)
 		{
 			yield return null;
 			StartCoroutine(AddStatusEffect(newSE));
 		}
 		else
 		{
-			@lock = true;
+			locked = true;
 			Debugger.instance.Log(gameObject, "Added " + newSE);
 			statusEffects.Add(newSE);	
 			onListAdd(newSE);
-			@lock = false;
+			locked = false;
 			newSE.SetManager(this);
 			newSE.OnEntry();
 		}
