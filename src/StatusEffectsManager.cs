@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using System.Collections;
@@ -26,8 +25,6 @@ public class StatusEffectsManager : MonoBehaviour
 	private Action<StatusEffect> onListRemove;
 	private Action<StatusEffect> onSEStack;
 	public List<EffectNumber> allEN;
-	
-	public StatusEffectsManager() {}
 	
 	public virtual void Awake()
 	{
@@ -206,9 +203,5 @@ public class StatusEffectsManager : MonoBehaviour
 				return effect;
 			}
 		return null;
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

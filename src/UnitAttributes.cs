@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using System;
 using System.Collections.Generic;
 
 [System.Serializable]
@@ -50,7 +48,6 @@ public class UnitAttributes : MonoBehaviour
 	
 	private Unit unit;
 	
-	public UnitAttributes() {}
 	/// <summary>
 	/// Resets every attribute to its base and copies it to the primitives, which also sends the
 	/// initial stun state to the Unit.
@@ -151,9 +148,5 @@ public class UnitAttributes : MonoBehaviour
 			stun = attr.GetCurrentValue();
 			unit.OnStun(stun);
 		}
-	}
-	
-	public virtual void Main()
-	{
 	}
 }
